@@ -5,8 +5,6 @@ namespace KrestikNolik
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Documents;
-    using System.Windows.Ink;
     using System.Windows.Media.Animation;
 
     public static class Algorithm
