@@ -79,11 +79,12 @@ namespace Host
         public static string Screen()
         {
             var screen = new StringBuilder();
+            Panel board = Panel("Doska");
             for (int row = 0; row < Constants.VERTICAL_FIELDS_COUNT; row++)
             {
                 for (int column = 0; column < Constants.HORIZONTAL_FIELDS_COUNT; column++)
                 {
-                    var piece = ((AnimField)Panel("Doska").Children[row * Constants.HORIZONTAL_FIELDS_COUNT + column]).Child as AnimKar;
+                    var piece = ((AnimField)board.Children[row * Constants.HORIZONTAL_FIELDS_COUNT + column]).Child as AnimKar;
                     var color = ((piece?.Content as Border)?.Background as SolidColorBrush)?.Color;
                     screen.Append(piece == null ? '.' : color.Equals(Colors.Orange) ? 'O' : 'X');
                 }
