@@ -427,17 +427,17 @@ namespace KrestikNolik
                 j < 5 - 1
                 && _fieldsArray[i, column] == analizedKar; j++, i--)
             {
-                leftCount++;
+                upCount++;
             }
 
             for (Int32 i = row + 1, j = 0; i < Constants.VERTICAL_FIELDS_COUNT &&
                 j < 5 - 1
                 && _fieldsArray[i, column] == analizedKar; j++, i++)
             {
-                rightCount++;
+                downCount++;
             }
 
-            if (leftCount + rightCount == 5 - 1 && 
+            if (upCount + downCount == 5 - 1 && 
                 Done != null)
             {
                 Done(analizedKar);
@@ -448,17 +448,17 @@ namespace KrestikNolik
                 j < 5 - 1
                 && _fieldsArray[row, i] == analizedKar; j++, i--)
             {
-                upCount++;
+                leftCount++;
             }
 
             for (Int32 i = column + 1, j = 0; i < Constants.HORIZONTAL_FIELDS_COUNT
                 && j < 5 - 1
                 && _fieldsArray[row, i] == analizedKar; j++, i++)
             {
-                downCount++;
+                rightCount++;
             }
 
-            if (upCount + downCount == 5 - 1 && 
+            if (leftCount + rightCount == 5 - 1 && 
                 Done != null)
             {
                 Done(analizedKar);
