@@ -106,7 +106,7 @@ namespace KrestikNolik
         {
             Int32 upCount = 0;
             Int32 downCount = 0;
-            Int32 areaCattCount = 0;
+            Int32 windowCount = 0;
             Int32 oneDirKarCount = 0;
             Int32 points = 0;
             Int32 analizedKar;
@@ -133,14 +133,13 @@ namespace KrestikNolik
                 downCount++;
             }
 
-            areaCattCount = upCount + downCount - (5 - 2);
-            if (areaCattCount < 0)
+            windowCount = upCount + downCount - (5 - 2);
+            if (windowCount < 0)
             {
-                areaCattCount = 0;
                 return points;
             }
 
-            for (Int32 i = row - upCount; i < areaCattCount + row - upCount; i++)
+            for (Int32 i = row - upCount; i < windowCount + row - upCount; i++)
             {
                 oneDirKarCount = 0;
                 for (Int32 j = i; j < 5 + i; j++)
@@ -179,7 +178,7 @@ namespace KrestikNolik
         {
             Int32 leftCount = 0;
             Int32 rightCount = 0;
-            Int32 areaCattCount = 0;
+            Int32 windowCount = 0;
             Int32 oneDirKarCount = 0;
             Int32 points = 0;
             Int32 analizedKar;
@@ -206,14 +205,13 @@ namespace KrestikNolik
                 rightCount++;
             }
 
-            areaCattCount = leftCount + rightCount - (5 - 2);
-            if (areaCattCount < 0)
+            windowCount = leftCount + rightCount - (5 - 2);
+            if (windowCount < 0)
             {
-                areaCattCount = 0;
                 return points;
             }
 
-            for (Int32 i = column - leftCount; i < areaCattCount + column - leftCount; 
+            for (Int32 i = column - leftCount; i < windowCount + column - leftCount; 
                 i++)
             {
                 oneDirKarCount = 0;
@@ -251,7 +249,7 @@ namespace KrestikNolik
         {
             Int32 leftCount = 0;
             Int32 rightCount = 0;
-            Int32 areaCattCount = 0;
+            Int32 windowCount = 0;
             Int32 oneDirKarCount = 0;
             Int32 points = 0;
             Int32 analizedKar;
@@ -281,16 +279,15 @@ namespace KrestikNolik
                 rightCount++;
             }
 
-            areaCattCount = leftCount + rightCount - (5 - 2);
-            if (areaCattCount < 0)
+            windowCount = leftCount + rightCount - (5 - 2);
+            if (windowCount < 0)
             {
-                areaCattCount = 0;
                 return points;
             }
 
             for (Int32 i = row - leftCount, j = column - leftCount; 
-                i < areaCattCount + row - leftCount &&
-                j < areaCattCount + column - leftCount; i++, j++)
+                i < windowCount + row - leftCount &&
+                j < windowCount + column - leftCount; i++, j++)
             {
                 oneDirKarCount = 0;
                 for (Int32 k = i, l = j; k < 5 + i 
@@ -329,7 +326,7 @@ namespace KrestikNolik
         {
             Int32 leftCount = 0;
             Int32 rightCount = 0;
-            Int32 areaCattCount = 0;
+            Int32 windowCount = 0;
             Int32 oneDirKarCount = 0;
             Int32 points = 0;
             Int32 analizedKar;
@@ -358,16 +355,15 @@ namespace KrestikNolik
                 rightCount++;
             }
 
-            areaCattCount = leftCount + rightCount - (5 - 2);
-            if (areaCattCount < 0)
+            windowCount = leftCount + rightCount - (5 - 2);
+            if (windowCount < 0)
             {
-                areaCattCount = 0;
                 return points;
             }
 
             for (Int32 i = row - leftCount, j = column + leftCount; 
-                i < areaCattCount + row - leftCount &&
-                j > column + leftCount - areaCattCount; i++, j--)
+                i < windowCount + row - leftCount &&
+                j > column + leftCount - windowCount; i++, j--)
             {
                 oneDirKarCount = 0;
                 for (Int32 k = i, l = j; k < 5 + i 
