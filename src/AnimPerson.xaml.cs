@@ -35,7 +35,7 @@ namespace KrestikNolik
 			SbSmile.Begin();
 		}
 
-		public void unhapp()
+		public void Unhappy()
 		{
 			SbThinking0.Stop();
 			SbQor.Stop();
