@@ -12,7 +12,7 @@ namespace KrestikNolik.Tests
 {
     public class GameTests
     {
-        private static readonly string EmptyBoard = string.Concat(Enumerable.Repeat(new string('.', 16) + Environment.NewLine, 16));
+        private static readonly string EmptyBoard = string.Concat(Enumerable.Repeat(new string('.', Constants.HORIZONTAL_FIELDS_COUNT) + Environment.NewLine, Constants.VERTICAL_FIELDS_COUNT));
 
         public GameTests()
         {
@@ -28,7 +28,7 @@ namespace KrestikNolik.Tests
         private static Point EmptyField(string screen)
         {
             int index = screen.IndexOf('.');
-            int width = 16 + Environment.NewLine.Length;
+            int width = Constants.HORIZONTAL_FIELDS_COUNT + Environment.NewLine.Length;
             return Program.Field(index / width, index % width);
         }
 
@@ -73,7 +73,7 @@ namespace KrestikNolik.Tests
         {
             PluginHost.MouseDown(PluginHost.CenterOf(Program.Panel("PersonPanel").Children[0]));
             PluginHost.MouseMove(Program.Field(3, 3));
-            var field = (FrameworkElement)Program.Panel("Doska").Children[3 * 16 + 3];
+            var field = (FrameworkElement)Program.Panel("Doska").Children[3 * Constants.HORIZONTAL_FIELDS_COUNT + 3];
             Assert.Equal(Colors.Blue, ((SolidColorBrush)field.FindName("FieldBrush")).Color);
             PluginHost.MouseUp(Program.Field(3, 3));
             string screen = Program.Screen();
